@@ -67,9 +67,8 @@ public class Flags : MonoBehaviour {
 			Crush[i] = 0;
 		}
 		Down[11] = 0;
-		// Combo starts at 100 but ComboGage is 0, so the first Update sets Combo to 0; MaxCombo is
-		// never reset and so records 100.
-		Combo = 100;
+		Combo = 0;
+		MaxCombo = 0;
 		ComboGage = 0;
 		Score = 0;
 		Begin = false;
