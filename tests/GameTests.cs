@@ -156,6 +156,7 @@ public class GameTests {
 		while (ball.velocity.y < 0) Run(1);
 		Run(1);
 		Assert.True(top != null || top.Died);
+		Assert.Equal(0, ball.GetComponent<Boll>().bound);
 		for (int i = 0; i < 200 && Flags.HP == 5; i++) Run(1);
 		Assert.Equal(4, Flags.HP);
 		Assert.Equal(0, Flags.Combo);
