@@ -21,7 +21,7 @@ public static class Program {
 		for (long frame = 1; !Engine.quit; frame++) {
 			while (words.TryDequeue(out var word)) Press(word);
 			Engine.Frame();
-			var wait = frame * 1000 / 60 - clock.ElapsedMilliseconds;
+			var wait = frame * 1000 / Engine.framesPerSecond - clock.ElapsedMilliseconds;
 			if (wait > 0) Thread.Sleep((int)wait);
 		}
 	}

@@ -12,6 +12,8 @@ namespace UnityEngine {
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		/// <summary>The scenes that LoadLevel builds, by name.</summary>
 		public static readonly Dictionary<string, Action> levels = new Dictionary<string, Action>();
+		/// <summary>The frame loop's rate; one physics step and one stretch of the DSP clock a frame.</summary>
+		public const int framesPerSecond = 60;
 		internal static string nextLevel;
 		public static bool quit;
 		internal static double dspTime;
@@ -42,17 +44,17 @@ namespace UnityEngine {
 			foreach (var b in behaviours) if (!b.started && Live(b)) { b.started = true; Send(b, "Start"); }
 			if (Time.timeScale > 0) {
 				foreach (var b in behaviours) if (b.started && Live(b)) Send(b, "FixedUpdate");
-				Physics2D.Step(1 / 60f);
+				Physics2D.Step(1f / framesPerSecond);
 			}
 			foreach (var b in behaviours) if (b.started && Live(b)) Send(b, "Update");
 			// A sound scheduled within this frame's stretch of the DSP clock starts now.
 			foreach (var s in All().SelectMany(g => g.components.OfType<AudioSource>()))
-				if (s.playAt >= 0 && s.playAt < dspTime + 1 / 60.0) s.Play();
+				if (s.playAt >= 0 && s.playAt < dspTime + 1.0 / framesPerSecond) s.Play();
 			foreach (var g in destroyed) if (!g.destroyed) Remove(g.transform);
 			destroyed.Clear();
 			if (nextLevel != null) Load(nextLevel);
 			Input.down.Clear();
-			dspTime += 1 / 60.0;
+			dspTime += 1.0 / framesPerSecond;
 			frameCount++;
 		}
 
@@ -79,7 +81,7 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float timeScale = 1;
-		public static float deltaTime => timeScale / 60;
+		public static float deltaTime => timeScale / Engine.framesPerSecond;
 	}
 
 	/// <summary>The keys and buttons pressed for this frame; the start fills them.</summary>

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		public Vector2 velocity;
 		public bool isKinematic;
 		public float gravityScale = 1, mass = 1;
-		public void AddForce(Vector2 force) => velocity += force / mass / 60;
+		public void AddForce(Vector2 force) => velocity += force / mass / Engine.framesPerSecond;
 	}
 
 	/// <summary>A box of the given size around the object's position; a circle counts as its square.</summary>
