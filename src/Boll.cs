@@ -47,16 +47,12 @@ public class Boll : MonoBehaviour {
 			transform.position = Mpos;
 			float velx = GetComponent<Rigidbody2D>().velocity.x*0.7f;
 			Vector2 val2 = GetComponent<Rigidbody2D>().velocity;
-			float vel;
-			vel = velx;
-			val2.x = vel;
+			val2.x = velx;
 			GetComponent<Rigidbody2D>().velocity = val2;
 			
 			float vely = GetComponent<Rigidbody2D>().velocity.y*0.7f;
 			Vector2 val3 = GetComponent<Rigidbody2D>().velocity;
-			float vel2; 
-			vel2 = vely;
-			val3.y = vel2;
+			val3.y = vely;
 			GetComponent<Rigidbody2D>().velocity = val3;
 		}
 
@@ -70,17 +66,13 @@ public class Boll : MonoBehaviour {
 		if(Mathf.Abs(GetComponent<Rigidbody2D>().velocity.y) < 5){
 			float veli = GetComponent<Rigidbody2D>().velocity.y*3*Flags.Rank;
 			Vector2 val = GetComponent<Rigidbody2D>().velocity;
-			float vel;
-			vel = veli;
-			val.y = vel;
+			val.y = veli;
 			GetComponent<Rigidbody2D>().velocity = val;
 		}
 		if(Mathf.Abs(GetComponent<Rigidbody2D>().velocity.x) < 5){
 			float veli = GetComponent<Rigidbody2D>().velocity.x*3*Flags.Rank;
 			Vector2 val = GetComponent<Rigidbody2D>().velocity;
-			float vel;
-			vel = veli;
-			val.x = vel;
+			val.x = veli;
 			GetComponent<Rigidbody2D>().velocity = val;
 		}
 		var tag = obj.collider.gameObject.tag;
