@@ -99,14 +99,12 @@ public class Block : MonoBehaviour {
 	public virtual void  Kill (){
 		Flash++;
 		if(Flash%4==0){
-			var I = 0;
 			Color col = GetComponent<SpriteRenderer>().color;
-			col.a = I;
+			col.a = 0;
 			GetComponent<SpriteRenderer>().color = col;
 		}else{
-			var O = 1;
 			Color col = GetComponent<SpriteRenderer>().color;
-			col.a = O;
+			col.a = 1;
 			GetComponent<SpriteRenderer>().color = col;
 		}
 		if(Flash>20){
