@@ -125,7 +125,7 @@ public class Flags : MonoBehaviour {
 		
 		// Down[11] is 1 only when all eleven columns have a block on the guard; blocks match only
 		// then.
-		var TD = 00;
+		var TD = 0;
 		for (var j = 0; j < 11; ++j)TD+=Down[j];
 		if(TD==11)Down[11]=1;else Down[11]=0;
 		
@@ -135,9 +135,7 @@ public class Flags : MonoBehaviour {
 		
 		var scale = ComboGage/300;
 		var val = Gage.transform.localScale;
-		float scale2;
-		scale2 = scale;
-		val.x = scale2;
+		val.x = scale;
 		Gage.transform.localScale = val;
 		
 		// At zero HP Ressult is set, which makes every block break and the ball destroy itself.
