@@ -79,36 +79,36 @@ public class Open : MonoBehaviour {
 		WitchCamera.transform.localPosition = camPos;
 
 	//5秒経ったら
-		if (!(AT <= 5)){
+		if (AT > 5){
 			//ロゴ1を表示
-		if (!(AT >= 7))ROGO1.transform.localScale += (new Vector3(1.0f,1.0f,1.0f)-ROGO1.transform.localScale)*0.5f;
+		if (AT < 7)ROGO1.transform.localScale += (new Vector3(1.0f,1.0f,1.0f)-ROGO1.transform.localScale)*0.5f;
 	}
 	//7秒経ったら
-		if (!(AT <= 7)){
+		if (AT > 7){
 			//ロゴ1を消す
 			ROGO1.transform.localScale += (new Vector3(0.0f,2.0f,1.0f)-ROGO1.transform.localScale)*0.5f;
 	}
 	//8秒経ったら
-		if (!(AT <= 8)){
+		if (AT > 8){
 			//ロゴ2を表示
-		if (!(AT >= 10))ROGO2.transform.localScale += (new Vector3(1.0f,1.0f,1.0f)-ROGO2.transform.localScale)*0.5f;
+		if (AT < 10)ROGO2.transform.localScale += (new Vector3(1.0f,1.0f,1.0f)-ROGO2.transform.localScale)*0.5f;
 	}
 	//10秒経ったら
-		if (!(AT <= 10)){
+		if (AT > 10){
 			//ロゴ2を消す
 			ROGO2.transform.localScale += (new Vector3(0.0f,2.0f,1.0f)-ROGO2.transform.localScale)*0.5f;
 	}
 	//12,3秒経ったら
-		if (!(AT <= 12.3f)){
+		if (AT > 12.3f){
 			//ハンガーを動かす
-		if (!(AT >= 15)) {
+		if (AT < 15) {
 			Vector3 hungerPos = Hunger.transform.localPosition;
 			hungerPos.x += (0-hungerPos.x)*0.05f;
 			Hunger.transform.localPosition = hungerPos;
 		}
 	}
 	//15秒経ったら
-		if (!(AT <= 15)){
+		if (AT > 15){
 			//ハンガーを切り離し
 			Player.transform.parent = null;
 			//ちゃんと位置を修正（直接下げられないので）
@@ -121,37 +121,37 @@ public class Open : MonoBehaviour {
 			Hunger.transform.localPosition = hungerBackPos;
 	}
 	//17秒経ったら
-		if (!(AT <= 17)){
+		if (AT > 17){
 			//大We消す
 			Window2.transform.localScale += (new Vector3(1.0f,1.0f,1.0f)-Window2.transform.localScale)*0.05f;
 	}
 	//18秒経ったら
-		if (!(AT <= 18)){
+		if (AT > 18){
 			//カメラ移動
 			Vector3 mainCamPos = MainCamera.transform.localPosition;
 			mainCamPos.x += (4-mainCamPos.x)*0.1f;
 			MainCamera.transform.localPosition = mainCamPos;
 	}
 	//21秒経ったら
-		if (!(AT <= 21)){
+		if (AT > 21){
 			//小We消す
 			Window3.transform.localPosition += (-Window3.transform.localPosition)*0.1f;
 	}
 	//22秒経ったら
-		if (!(AT <= 22)){
+		if (AT > 22){
 			//テキスト
 			Text.SetActive(true);
 			Witch.transform.localScale += (new Vector3(1.0f,1.0f,1.0f)-Witch.transform.localScale)*0.5f;
 	}
 	//23秒経ったら
-		if (!(AT <= 23)){
+		if (AT > 23){
 			//ブロック表示
 		this.Block.SetActive(true);
 	}
 		// Checked before the 24-second block grows ROGO3, so its scale x is still 0 here. The flag
 		// v makes the voice start only once. It is scheduled on the DSP clock one second after
 		// this frame's time.
-		if (!(AT <= 22.5f)){
+		if (AT > 22.5f){
 			//ボイス再生
 			if (ROGO3.transform.localScale.x == 0)
 			if (Flags.Voice && v == false) {
@@ -160,12 +160,12 @@ public class Open : MonoBehaviour {
 				v = true;
 			}
 	}
-		if (!(AT <= 24)){
+		if (AT > 24){
 			//ロゴ3を表示
 			ROGO3.transform.localScale += (new Vector3(2.0f,2.0f,1.0f)-ROGO3.transform.localScale)*0.5f;
 	}
 	//25秒経ったら
-		if (!(AT <= 25)){
+		if (AT > 25){
 			//ロゴ3を消す
 			ROGO3.transform.localScale = new Vector3(0.0f,0.0f,1.0f);
 			//フラグ立てる
