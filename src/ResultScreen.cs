@@ -34,7 +34,7 @@ public class ResultScreen : MonoBehaviour {
 		bordPos.x += (0-bordPos.x)*0.1f;
 		Bord.transform.localPosition = bordPos;
 		//ボードが止まったら
-		if (!(Bord.transform.localPosition.x <= 0-0.1f)) {
+		if (Bord.transform.localPosition.x > -0.1f) {
 			//テキスト表示
 			Texts.SetActive(true);
 			if (t == 0) {
@@ -76,7 +76,7 @@ public class ResultScreen : MonoBehaviour {
 					col.a = a;
 					Blackout.color = col;
 					//消えたらタイトルに戻る
-					if (!(Blackout.color.a <= 0.99f)) {
+					if (Blackout.color.a > 0.99f) {
 						Application.LoadLevel("1");
 					}
 
