@@ -80,8 +80,8 @@ public class GameTests {
 			Engine.Frame();
 			if (shown == 0 && field.activeInHierarchy) shown = frames;
 		}
-		Assert.InRange(shown, 23 * 60, 23 * 60 + 2);
-		Assert.InRange(frames, 25 * 60, 25 * 60 + 2);
+		Assert.InRange(shown, 23 * Engine.framesPerSecond, 23 * Engine.framesPerSecond + 2);
+		Assert.InRange(frames, 25 * Engine.framesPerSecond, 25 * Engine.framesPerSecond + 2);
 		Assert.Equal(1, Count("Ch3 plays opening voice"));
 		Assert.Null(open.Player.transform.parent);
 		Assert.Equal(0, open.Player.transform.position.x);
